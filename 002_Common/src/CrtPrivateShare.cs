@@ -1,0 +1,12 @@
+namespace Common
+{
+    /// <summary>
+    /// Whether a private share may be created.
+    /// </summary>
+    public enum CrtPrivateShare
+    {
+        Yes,
+        No
+    }
+   
+}

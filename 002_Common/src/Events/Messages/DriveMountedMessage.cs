@@ -1,0 +1,9 @@
+namespace Common.Events.Messages
+{
+    /// <summary>
+    /// Carries no data; it only signals that a drive was mounted.
+    /// </summary>
+    public class DriveMountedMessage
+    {
+    }
+}

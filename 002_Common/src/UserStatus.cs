@@ -1,0 +1,13 @@
+namespace Common
+{
+    /// <summary>
+    /// Keep the member order if the numbers are stored.
+    /// </summary>
+    public enum UserStatus
+    {
+        Unconfirmed,
+        Deleted,
+        Actived,
+        Deactived
+    }
+}

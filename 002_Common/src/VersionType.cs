@@ -1,0 +1,12 @@
+namespace Common
+{
+    /// <summary>
+    /// The kind of update being offered.
+    /// </summary>
+    public enum VersionType
+    {
+        CriticalUpdate,
+        NormalUpdate,
+        MajorUpdate
+    }
+}
