@@ -240,7 +240,7 @@ namespace Common
                         vdiconfig.UserConfigDrive = s[1];
                         break;
                     case "MetaDataLocaion":
-                        vdiconfig.RoamingMetadataLocation = s[1] == "Roaming";
+                        vdiconfig.RoamingMetadataLocation = string.Equals(s[1], "Roaming", StringComparison.OrdinalIgnoreCase);
                         break;
                     case KEY_DEFAULT_DRIVE_LETTER:
                         vdiconfig.DefaultDriveLetter = s[1];

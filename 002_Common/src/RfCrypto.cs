@@ -8,7 +8,7 @@ namespace Common
     public static class RfCrypto
     {
         private static readonly string SaltKey = "SALT_PLACEHOLDER";
-        private static readonly string VIKey = "";
+        private static readonly string VIKey = "VI_PLACEHOLDER16";
 
         public static string Encrypt(string plainText, string HashKey, string salt, string VI)
         {
@@ -89,7 +89,7 @@ namespace Common
                 throw new Exception();
             }
 
-            v = v.Remove(0, 9);
+            v = v.Remove(0, "IxreVex".Length);
             return v;
         }
 
