@@ -3,12 +3,13 @@ namespace IWshRuntimeLibrary{using System;
     
     /// <summary>
     /// COM interface for a Windows Script Host shortcut; only the members declared here can be
-    /// called through it.
+    /// called through it. It is bound through IDispatch, so each call goes by its dispatch id.
     /// </summary>
     [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.GuidAttribute("F935DC23-1CF0-11D0-ADB9-00C04FD58A0B")]
     [System.Reflection.DefaultMemberAttribute("FullName")]
     [System.Runtime.InteropServices.ComImportAttribute()]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     public interface IWshShortcut {
         
         /// <summary>
