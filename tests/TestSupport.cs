@@ -9,20 +9,24 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// A key under HKEY_CURRENT_USER that is deleted again when the test made it. Each call opens the
-/// key anew: under Mono an open key neither sees nor keeps what others write.
+/// A key under HKEY_CURRENT_USER; what the test made of its path is deleted again. Each call opens
+/// the key anew: under Mono an open key neither sees nor keeps what others write.
 /// </summary>
 public sealed class TempUserKey : IDisposable
 {
     private readonly string _path;
-    private readonly bool _existed;
+    private readonly string _made;
 
     public TempUserKey(string path)
     {
         _path = path;
-        using (var key = Registry.CurrentUser.OpenSubKey(path))
+        var parts = path.Split('\\');
+        for (var i = 1; i <= parts.Length && _made == null; i++)
         {
-            _existed = key != null;
+            using (var key = Registry.CurrentUser.OpenSubKey(string.Join("\\", parts, 0, i)))
+            {
+                _made = key == null ? string.Join("\\", parts, 0, i) : null;
+            }
         }
 
         Registry.CurrentUser.CreateSubKey(path).Dispose();
@@ -53,9 +57,9 @@ public sealed class TempUserKey : IDisposable
 
     public void Dispose()
     {
-        if (!_existed)
+        if (_made != null)
         {
-            Registry.CurrentUser.DeleteSubKeyTree(_path, false);
+            Registry.CurrentUser.DeleteSubKeyTree(_made, false);
         }
     }
 }
@@ -67,16 +71,22 @@ public sealed class TempFile : IDisposable
 {
     private readonly string _path;
     private readonly byte[] _before;
+    private readonly bool _folderExisted;
 
     public TempFile(string path)
     {
         _path = path;
         _before = File.Exists(path) ? File.ReadAllBytes(path) : null;
+        _folderExisted = Directory.Exists(System.IO.Path.GetDirectoryName(path));
     }
 
     public void Dispose()
     {
-        if (_before == null)
+        if (!_folderExisted)
+        {
+            Directory.Delete(System.IO.Path.GetDirectoryName(_path), true);
+        }
+        else if (_before == null)
         {
             File.Delete(_path);
         }
