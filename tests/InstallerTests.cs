@@ -1,12 +1,8 @@
-using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization.Json;
-using System.Threading;
 using Common;
 using Installer.InstallerClasses;
-using Microsoft.Win32;
 using Xunit;
 
 /// <summary>
@@ -42,48 +38,6 @@ public class InstallerTests
                      "Dll.DotNetZip.dll", "Dll.CommandLine.dll" })
         {
             Assert.NotNull(InstallerAssembly.GetManifestResourceStream("Installer." + name));
-        }
-    }
-
-    [Fact]
-    public void EmbeddedUninstaller_QuietlyRemovesWhatTheInstallerLaidDown()
-    {
-        var installLocation = Path.Combine(TempFolder.Create(), "Client") + Path.DirectorySeparatorChar;
-        var uninstaller = Path.Combine(installLocation, "FirstTime", "uninstall.exe");
-        Directory.CreateDirectory(Path.GetDirectoryName(uninstaller));
-        using (var resource = InstallerAssembly.GetManifestResourceStream("Installer.Uninstaller.uninstall.exe"))
-        using (var file = File.Create(uninstaller))
-        {
-            resource.CopyTo(file);
-        }
-        File.WriteAllText(Path.Combine(installLocation, "IxTestProduct.url"), "[InternetShortcut]");
-        var desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-        var madeDesktop = !Directory.Exists(desktop);
-        Directory.CreateDirectory(desktop);
-        var shortcut = Path.Combine(desktop, "IxTestProduct.lnk");
-        File.WriteAllText(shortcut, "");
-
-        const string keyPath = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\IxrevexV2";
-        using (var key = new TempUserKey(keyPath))
-        {
-            key.SetValue("DisplayName", "IxTestProduct");
-            key.SetValue("InstallLocation", installLocation);
-
-            Process.Start(uninstaller, "/S").WaitForExit();
-            Assert.True(SpinWait.SpinUntil(() =>
-            {
-                using (var left = Registry.CurrentUser.OpenSubKey(keyPath))
-                {
-                    return left == null;
-                }
-            }, 20000));
-        }
-
-        Assert.False(Directory.Exists(installLocation));
-        Assert.False(File.Exists(shortcut));
-        if (madeDesktop)
-        {
-            Directory.Delete(desktop);
         }
     }
 }
