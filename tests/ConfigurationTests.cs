@@ -48,6 +48,15 @@ public class ConfigurationTests
             Assert.Equal(45, missing.CacheDeleay);
             Assert.False(missing.IsVdiClient);
             Assert.False(missing.VdiConfiguration.RoamingMetadataLocation);
+
+            // A key without the paths keeps the defaults; a flag or number written as text is no crash.
+            key.SetValue(ProgramConfiguration.KEY_ENABLE_VDI, "1");
+            key.SetValue(ProgramConfiguration.KEY_CACHE_DELAY, "30");
+            var text = ProgramConfiguration.ReadConfiguration(null);
+            Assert.True(text.IsVdiClient);
+            Assert.Equal(60, text.CacheDeleay);
+            Assert.Equal(VdiConfiguration.CACHE_FILE_LOCATION_MAGIC_VALUE, text.VdiConfiguration.CacheFileLocation);
+            Assert.False(text.VdiConfiguration.HasUserConfigDrive);
         }
 
         Assert.False(ReadCfg("MetaDataLocaion=local").VdiConfiguration.RoamingMetadataLocation);

@@ -10,10 +10,21 @@ public class DataTests
     private class CountingService : WorkerService
     {
         public int Runs;
+        public int MostAtOnce;
+        public bool Fails;
+        private int _atOnce;
 
         protected override void DoServiceWork()
         {
             Interlocked.Increment(ref Runs);
+            var atOnce = Interlocked.Increment(ref _atOnce);
+            MostAtOnce = Math.Max(MostAtOnce, atOnce);
+            Thread.Sleep(5);
+            Interlocked.Decrement(ref _atOnce);
+            if (Fails)
+            {
+                throw new IOException("network down");
+            }
         }
     }
 
@@ -30,6 +41,21 @@ public class DataTests
         var runs = service.Runs;
         Thread.Sleep(100);
         Assert.Equal(runs, service.Runs);
+
+        // Failed work waits the interval too; a second Start ends the first loop.
+        var failing = new CountingService { Fails = true };
+        failing.Start(TimeSpan.FromMilliseconds(100));
+        Thread.Sleep(250);
+        failing.Stop();
+        Assert.InRange(failing.Runs, 1, 5);
+
+        service.Start(TimeSpan.FromMilliseconds(1));
+        service.Start(TimeSpan.FromMilliseconds(1));
+        Thread.Sleep(100);
+        service.MostAtOnce = 0;
+        Thread.Sleep(200);
+        service.Stop();
+        Assert.Equal(1, service.MostAtOnce);
     }
 
     [Fact]

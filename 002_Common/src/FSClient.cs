@@ -67,7 +67,7 @@ namespace Common
         {
           foreach (VirtualFile file in mFileList)
           {
-            if (file.PublicName.ToLower().Equals(FileName.ToLower()))
+            if (file.PublicName?.ToLower().Equals(FileName.ToLower()) == true)
             {
               vfile = (VirtualFile)file;
               return true;

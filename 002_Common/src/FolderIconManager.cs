@@ -13,7 +13,7 @@ namespace Common
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         private struct LPSHFOLDERCUSTOMSETTINGS
         {
-            public readonly uint dwSize;
+            public uint dwSize;
             public uint dwMask;
             public readonly IntPtr pvid;
             public readonly string pszWebViewTemplate;
@@ -42,6 +42,7 @@ namespace Common
             try
             {
                 var folderSettings = new LPSHFOLDERCUSTOMSETTINGS();
+                folderSettings.dwSize = (uint)Marshal.SizeOf(folderSettings);
                 folderSettings.dwMask = 0x00000010; // FOLDERCUSTOMSETTINGS.FCSM_ICONFILE;
                 folderSettings.pszIconFile = icoFile;
                 folderSettings.iIconIndex = index;
@@ -64,6 +65,7 @@ namespace Common
                 }
 
                 var folderSettings = new LPSHFOLDERCUSTOMSETTINGS();
+                folderSettings.dwSize = (uint)Marshal.SizeOf(folderSettings);
                 folderSettings.dwMask = 0x00000010; // FOLDERCUSTOMSETTINGS.FCSM_ICONFILE;
                 SHGetSetFolderCustomSettings(ref folderSettings, FolderPath,
                     0x00000002);

@@ -6,7 +6,7 @@ namespace Common
 {
     public class ProgramConfiguration
     {
-        private const string CustomPlaceHolderRegExp = @"\{([^)]*)\}";
+        private const string CustomPlaceHolderRegExp = @"\{([^}]*)\}";
         private readonly VdiConfiguration? m_vdiconfiguration;
         
         public ProgramConfiguration(int cacheDelay, bool isMsiDeployment)
@@ -113,13 +113,13 @@ namespace Common
                 return;
             }
 
-            value = (int) rawval == 1;
+            value = Convert.ToString(rawval) == "1";
         }
 
         private static void UpdateValue<T>(IRegistryKey key, string name, ref T value)
         {
             var rawval = SafeGetValue(key, name);
-            if (rawval == null)
+            if (!(rawval is T))
             {
                 return;
             }
@@ -167,8 +167,8 @@ namespace Common
 
         private static void UpdateCustomPaths(ref VdiConfiguration vdiconfig, IRegistryKey configKey)
         {
-            string rawCacheLocation = string.Empty;
-            string rawDriveLocation = string.Empty;
+            string rawCacheLocation = vdiconfig.CacheFileLocation;
+            string rawDriveLocation = vdiconfig.UserConfigDrive;
             UpdateValue(configKey, KEY_CACHE_FILE_LOCATION, ref rawCacheLocation);
             UpdateValue(configKey, KEY_USER_CONFIG_DRIVE, ref rawDriveLocation);
             
@@ -215,6 +215,11 @@ namespace Common
                 }
 
                 string[] s = l.Split('=');
+                if (s.Length < 2)
+                {
+                    continue;
+                }
+
                 string key = s[0];
                 switch (key)
                 {

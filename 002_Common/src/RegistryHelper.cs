@@ -100,8 +100,10 @@ namespace Common
         {
             try
             {
-                var registry = Registry.CurrentUser.CreateSubKey(UninstallKey);
-                registry?.SetValue(name, value);
+                using (var registry = Registry.CurrentUser.CreateSubKey(UninstallKey))
+                {
+                    registry?.SetValue(name, value);
+                }
             }
             catch (Exception e)
             {

@@ -21,8 +21,8 @@ namespace Common
     /// </summary>
     public override bool Equals(object obj)
     {
-      ShareACL acl = (ShareACL)obj;
-      return acl.ShareId == this.ShareId;
+      ShareACL acl = obj as ShareACL;
+      return acl != null && acl.ShareId == this.ShareId;
     }
 
     /// <summary>

@@ -68,14 +68,15 @@ namespace Common
       try
       {
         String token = null;
+        WindowsIdentity identity = WindowsIdentity.GetCurrent();
 
         int tokenInfLength = 0;
         // first call gets lenght of tokenInformation
-        GetTokenInformation(WindowsIdentity.GetCurrent().Token, TokenInformationClass.TokenUser, IntPtr.Zero, tokenInfLength, out tokenInfLength);
+        GetTokenInformation(identity.Token, TokenInformationClass.TokenUser, IntPtr.Zero, tokenInfLength, out tokenInfLength);
 
         IntPtr tokenInformation = Marshal.AllocHGlobal(tokenInfLength);
 
-        if (GetTokenInformation(WindowsIdentity.GetCurrent().Token, TokenInformationClass.TokenUser, tokenInformation, tokenInfLength, out tokenInfLength))
+        if (GetTokenInformation(identity.Token, TokenInformationClass.TokenUser, tokenInformation, tokenInfLength, out tokenInfLength))
         {
           TOKEN_USER tokenUser = (TOKEN_USER)Marshal.PtrToStructure(tokenInformation, typeof(TOKEN_USER));
           IntPtr pstr = IntPtr.Zero;
@@ -86,8 +87,9 @@ namespace Common
           LocalFree(pstr);
         }
 
-        // The buffer is released only on the normal path; an exception skips this line.
+        // The buffer and the identity are released only on the normal path; an exception skips these lines.
         Marshal.FreeHGlobal(tokenInformation); // avoid memory leak
+        identity.Dispose();
 
         return token;
       }

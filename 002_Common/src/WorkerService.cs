@@ -17,18 +17,21 @@ namespace Common
         protected abstract void DoServiceWork();
 
         /// <summary>
-        /// Each call creates a new token source and a new loop task; the task runs until IsRunning
-        /// becomes false.
+        /// Each call cancels the token source of the call before, which ends its loop, and creates
+        /// a new token source and a new loop task; the task runs until IsRunning becomes false or
+        /// its token is cancelled.
         /// </summary>
         public void Start(TimeSpan interval)
         {
             try
             {
                 IsRunning = true;
+                _tokenSource?.Cancel();
                 _tokenSource = new CancellationTokenSource();
                 WorkInterval = interval;
 
-                Task.Run(StartWorking, _tokenSource.Token);
+                var token = _tokenSource.Token;
+                Task.Run(() => StartWorking(token), token);
             }
             catch { }
         }
@@ -47,22 +50,25 @@ namespace Common
             catch { }
         }
 
-        private async Task StartWorking()
+        private async Task StartWorking(CancellationToken token)
         {
-            while (IsRunning)
+            while (IsRunning && !token.IsCancellationRequested)
             {
                 try
                 {
                     DoServiceWork();
-                    await Task.Delay(WorkInterval, _tokenSource.Token);
+                    await Task.Delay(WorkInterval, token);
                 }
                 catch (TaskCanceledException)
                 {
-                    // A cancelled delay swaps in a fresh token source; the while condition then
-                    // decides whether to exit or keep looping.
-                    _tokenSource = new CancellationTokenSource();
+                    // A cancelled delay belongs to a stopped or restarted loop; the while
+                    // condition then ends it.
                 }
-                catch { }
+                catch
+                {
+                    // Failed work waits the interval too before it is tried again.
+                    await Task.Delay(WorkInterval, token);
+                }
             }
         }
     }

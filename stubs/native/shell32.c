@@ -25,11 +25,15 @@ typedef struct {
 
 #define FCSM_ICONFILE 0x10
 #define E_FAIL 0x80004005
+#define E_INVALIDARG 0x80070057
 
-/* Without an icon file there is no entry to write, so nothing is written. */
+/* A structure whose dwSize is not its size is refused, as Windows does. Without an icon file
+   there is no entry to write, so nothing is written. */
 unsigned int SHGetSetFolderCustomSettings(SHFOLDERCUSTOMSETTINGS *pfcs, const char *pszPath,
                                           unsigned int dwReadWrite)
 {
+    if (pfcs->dwSize != sizeof(SHFOLDERCUSTOMSETTINGS))
+        return E_INVALIDARG;
     if (!(pfcs->dwMask & FCSM_ICONFILE) || pfcs->pszIconFile == NULL)
         return 0;
 
