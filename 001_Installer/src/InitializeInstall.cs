@@ -94,6 +94,8 @@ namespace Installer
                             log.WriteToFileThreadSafe("005: downLoadDotNet: End");
                             UpdateOutPut("Installing Microsoft .NET Framework. This might take several minutes.");
                             InstallDotNet();
+                            // InstallDotNet starts the installation again, or prompts for a restart.
+                            return;
                         }
                         UpdateOutPut("Installing Visual Studio C++ redistributable. This might take several minutes.");
                         InstallVCPlusPlus();
@@ -176,22 +178,29 @@ namespace Installer
             string keyName = "IxrevexV2";
 
             string path = @"Software\Microsoft\Windows\CurrentVersion\Uninstall\" + keyName;
+            if (!continueInstallation)
+            {
+                return;
+            }
             try
             {
-                var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path);
-                if (!String.IsNullOrEmpty(value))
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path))
                 {
-                    key.SetValue(name, value);
-                }
-                else
-                {
-                    key.SetValue(name, number);
+                    if (!String.IsNullOrEmpty(value))
+                    {
+                        key.SetValue(name, value);
+                    }
+                    else
+                    {
+                        key.SetValue(name, number);
 
+                    }
                 }
             }
             catch (Exception e)
             {
                 log.WriteToFileThreadSafe("010: AddKey: " + name + "Threw exception: " + e.GetBaseException());
+                continueInstallation = false;
                 SendClose(1);
                 AbortInstallation();
             }
@@ -230,6 +239,7 @@ namespace Installer
             {
                 log.WriteToFileThreadSafe("005: DownLoadDotNet:  threw WebException: " + e);
                 SendClose(1);
+                throw;
             }
         }
 
@@ -469,7 +479,10 @@ namespace Installer
             log.WriteToFileThreadSafe("007: GetPcVersion: " + versionUrl);
             try
             {
-                jsonString = new StreamReader(client.OpenRead(versionUrl)).ReadToEnd();
+                using (var reader = new StreamReader(client.OpenRead(versionUrl)))
+                {
+                    jsonString = reader.ReadToEnd();
+                }
             }
             catch (WebException e)
             {
@@ -599,6 +612,7 @@ namespace Installer
             {
                 WriteTolog("Downloading failed " + exception);
                 AbortInstallation();
+                throw;
             }
         }
 
@@ -611,7 +625,7 @@ namespace Installer
                 var CurrentUserKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(path, true);
                 if (CurrentUserKey != null)
                 {
-                    var CurrentDisplayName = CurrentUserKey.GetValue("DisplayName").ToString();
+                    var CurrentDisplayName = CurrentUserKey.GetValue("DisplayName")?.ToString();
                     if (!String.IsNullOrEmpty(CurrentDisplayName))
                     {
                         return true;

@@ -108,6 +108,7 @@ namespace Installer
             // one byte array.
             var buffer = new byte[16*1024];
             byte[] data = null;
+            using (input)
             using (var ms = new MemoryStream()) {
                 int read;
 
@@ -132,6 +133,7 @@ namespace Installer
                 var bmp = new BitmapImage();
                 bmp.BeginInit();
                 bmp.StreamSource = graphicStream;
+                bmp.CacheOption = BitmapCacheOption.OnLoad;
                 bmp.EndInit();
                 ImageSideBar.Source = bmp;
                 graphicStream.Close();
@@ -143,7 +145,7 @@ namespace Installer
 
             if (programIconstream != null)
             {
-                MainWindowIcon.Icon = System.Windows.Media.Imaging.BitmapFrame.Create(programIconstream);
+                MainWindowIcon.Icon = System.Windows.Media.Imaging.BitmapFrame.Create(programIconstream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
 
                 programIconstream.Close();
             }
