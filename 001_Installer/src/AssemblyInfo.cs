@@ -218,24 +218,24 @@ namespace Installer {
     };
 
     /// <summary>
-    /// The <c>InstalaltionView</c> enumeration contains metadata that describes installation views that can appear during the deployment of the software. 
+    /// The <c>InstallationView</c> enumeration contains metadata that describes installation views that can appear during the deployment of the software. 
     /// </summary>
-    public enum InstalaltionView {
+    public enum InstallationView {
         #region [Values]
         /// <summary>
-        /// The <see cref="AlreadyInstalled"/> constant associated with the <see cref="InstalaltionView"/> enumeration describes the view that the user will be presented with if there is an already existing version of the software on a client device.
+        /// The <see cref="AlreadyInstalled"/> constant associated with the <see cref="InstallationView"/> enumeration describes the view that the user will be presented with if there is an already existing version of the software on a client device.
         /// </summary>
         AlreadyInstalled,
         /// <summary>
-        /// The <see cref="Installation"/> constant associated with the <see cref="InstalaltionView"/> enumeration describes the view that the user will be presented with when there is no existing version of the software on a client device.
+        /// The <see cref="Installation"/> constant associated with the <see cref="InstallationView"/> enumeration describes the view that the user will be presented with when there is no existing version of the software on a client device.
         /// </summary>
         Installation,
         /// <summary>
-        /// The <see cref="Welcome"/> constant associated with the <see cref="InstalaltionView"/> enumeration describes the welcome/foyer/nexus/home point view that the user will be presented with prior to any deployment prompt.
+        /// The <see cref="Welcome"/> constant associated with the <see cref="InstallationView"/> enumeration describes the welcome/foyer/nexus/home point view that the user will be presented with prior to any deployment prompt.
         /// </summary>
         Welcome,
         /// <summary>
-        /// The <see cref="InstallationDone"/> constant associated with the <see cref="InstalaltionView"/> enumeration describes the view that the user will be presented with once deployment of the software has been completed.
+        /// The <see cref="InstallationDone"/> constant associated with the <see cref="InstallationView"/> enumeration describes the view that the user will be presented with once deployment of the software has been completed.
         /// </summary>
         InstallationDone
         #endregion

@@ -21,7 +21,7 @@ namespace Installer
         /// <summary>
         /// Returns fixed option/value pairs, each flag followed by its value as a string.
         /// </summary>
-        public string[] BuildArgumensTest()
+        public string[] BuildArgumentsTest()
         {
             string[] args = {
                 "--Path", @"C:\Users\jdoe\Desktop\TestInstall\test",

@@ -38,7 +38,7 @@ namespace Installer
         internal static Action<int> UpdateProgressAction;
         internal static Action<int> SendClose;
         internal static Action<string> UpdateOutPut;
-        internal static Action<InstalaltionView> DisplayView;
+        internal static Action<InstallationView> DisplayView;
         private bool continueInstallation;
         private bool SilentInstall;
         private bool Enablevdi;
@@ -54,10 +54,10 @@ namespace Installer
                 SetupInstallLocation();
                 var IsInstalled = CheckIfInstalled();
                 LoadLanguageLabels();
-                DisplayView(InstalaltionView.Welcome);
+                DisplayView(InstallationView.Welcome);
                 if (IsInstalled)
                 {
-                    DisplayView(InstalaltionView.AlreadyInstalled);
+                    DisplayView(InstallationView.AlreadyInstalled);
                 }
             }
             catch (Exception ex)
@@ -66,7 +66,7 @@ namespace Installer
             }
         }
 
-        public void StartInstalltion()
+        public void StartInstallation()
         {
             if (continueInstallation)
             {
@@ -77,9 +77,9 @@ namespace Installer
                     {
                         RemoveAutoStart();
 
-                        DisplayView(InstalaltionView.Installation);
+                        DisplayView(InstallationView.Installation);
 
-                        log.WriteToFileThreadSafe("001: StartInstalltion: start");
+                        log.WriteToFileThreadSafe("001: StartInstallation: start");
 
                         UpdateProgressAction(10);
                         UpdateOutPut("Checking DotNet version");
@@ -103,13 +103,13 @@ namespace Installer
                         log.WriteToFileThreadSafe("006: GetPcVersion: start");
                         var version = GetPcVersion();
                         UpdateProgressAction(35);
-                        var sucess = InstallPcClient(version);
+                        var success = InstallPcClient(version);
                         UpdateProgressAction(65);
-                        if (sucess)
+                        if (success)
                         {
                             UpdateProgressAction(75);
                             AddUninstallInfoForSingleUser();
-                            CreateDestopIcon();
+                            CreateDesktopIcon();
                             UpdateProgressAction(85);
                         }
                         UpdateProgressAction(100);
@@ -269,15 +269,15 @@ namespace Installer
 
         private bool VCPlusPlusInstalled()
         {
-            string[] keys = new[] { "msvcp140.dll", "vcruntime140.dll" };
+            string[] fileNames = new[] { "msvcp140.dll", "vcruntime140.dll" };
 
-            bool installOne = keys.All(fileName =>
+            bool installedInSystem = fileNames.All(fileName =>
                                 File.Exists(Path.Combine(
                                     Environment.GetFolderPath(Environment.SpecialFolder.System), fileName)));
 
-            bool installTwo = keys.All(fileName =>
+            bool installedInSysWow64 = fileNames.All(fileName =>
                                 File.Exists(Path.Combine("C:\\Windows\\SysWOW64", fileName)));
-            return installOne || installTwo;
+            return installedInSystem || installedInSysWow64;
         }
         private bool KeyExistsInClassesRoot(string key)
         {
@@ -319,7 +319,7 @@ namespace Installer
                     if (!DotNetInstallationRequired())
                     {
                         log.WriteToFileThreadSafe(".net 4.7.2 installation done, no restart needed");
-                        StartInstalltion();
+                        StartInstallation();
                     }
                     else
                     {
@@ -788,7 +788,7 @@ namespace Installer
             UpdateVdiConfig();
         }
 
-        private void SetVdiConfigValue(string key, string[] filString)
+        private void SetVdiConfigValue(string key, string[] fileString)
         {
             log.WriteToFileThreadSafe("SetVdiConfigValue key " + key);
             if (arguments.ContainsKey(key))
@@ -796,15 +796,15 @@ namespace Installer
                 var value = arguments[key].ToLower();
                 if (!String.IsNullOrEmpty(value))
                 {
-                    for (int i = 0; i < filString.Length; i++)
+                    for (int i = 0; i < fileString.Length; i++)
                     {
-                        if (filString[i].ToLower().StartsWith(key))
+                        if (fileString[i].ToLower().StartsWith(key))
                         {
                             log.WriteToFileThreadSafe("Updating config key " + key + " value: " + value);
-                            log.WriteToFileThreadSafe("string before " + filString[i]);
-                            filString[i] = filString[i].Substring(0, filString[i].IndexOf("="));
-                            filString[i] += ("=" + value);
-                            log.WriteToFileThreadSafe("string after " + filString[i]);
+                            log.WriteToFileThreadSafe("string before " + fileString[i]);
+                            fileString[i] = fileString[i].Substring(0, fileString[i].IndexOf("="));
+                            fileString[i] += ("=" + value);
+                            log.WriteToFileThreadSafe("string after " + fileString[i]);
                         }
                     }
                 }
@@ -831,7 +831,7 @@ namespace Installer
             }
         }
 
-        private void CreateDestopIcon()
+        private void CreateDesktopIcon()
         {
 
             log.WriteToFileThreadSafe("Creating Desktop Icon");
@@ -865,7 +865,7 @@ namespace Installer
             }
             else
             {
-                DisplayView(InstalaltionView.InstallationDone);
+                DisplayView(InstallationView.InstallationDone);
             }
         }
 
@@ -894,8 +894,8 @@ namespace Installer
                 if (File.Exists(PcExtractingDir + @"programpcconfiguration.cfg"))
                 {
                     var version = GetPcVersion();
-                    var sucess = InstallPcClient(version);
-                    if (sucess)
+                    var success = InstallPcClient(version);
+                    if (success)
                     {
                         UpdateVdiConfig();
                         return true;
@@ -1010,8 +1010,8 @@ namespace Installer
                     }
                 }
 
-                var lang1 = Thread.CurrentThread.CurrentUICulture.Name.Substring(0, 2);
-                var desc = rootElement.Descendants(lang1);
+                var uiLanguage = Thread.CurrentThread.CurrentUICulture.Name.Substring(0, 2);
+                var desc = rootElement.Descendants(uiLanguage);
 
                 DefaultLanguageLabels = new Dictionary<string, string>();
                 InitializeInstall.LanguageLabels = new Dictionary<string, string>();
@@ -1045,7 +1045,7 @@ namespace Installer
             Helper helper = new Helper();
             var options = new Installer.InstallerClasses.Options();
 
-            var defualtLocationFolder = "";
+            var defaultLocationFolder = "";
             var localFolder = "";
             InstallLocation = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
             if (Parser.Default.ParseArguments(args, options))
@@ -1057,9 +1057,9 @@ namespace Installer
                     {
                         case "default":
                             var dir = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
-                            defualtLocationFolder = dir.Parent.Parent.Parent.FullName;
-                            defualtLocationFolder = defualtLocationFolder + "\\Default\\AppData\\Local";
-                            InstallLocation = defualtLocationFolder;
+                            defaultLocationFolder = dir.Parent.Parent.Parent.FullName;
+                            defaultLocationFolder = defaultLocationFolder + "\\Default\\AppData\\Local";
+                            InstallLocation = defaultLocationFolder;
                             break;
                         case "local":
                             localFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);

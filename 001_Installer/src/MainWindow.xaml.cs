@@ -69,7 +69,7 @@ namespace Installer
                     Hide();
                 
                     if (!installer.EnabledVdiUpdate()) {
-                        installer.StartInstalltion();    
+                        installer.StartInstallation();    
                     }
 
                 
@@ -193,7 +193,7 @@ namespace Installer
                 installer.WriteTolog("failed002: "+ex.Message);
             }
         }
-        public void SetView(InstalaltionView view)
+        public void SetView(InstallationView view)
         {
             try
             {
@@ -208,13 +208,13 @@ namespace Installer
         /// <summary>
         /// Must run on the UI thread; SetView is the entry point for other threads.
         /// </summary>
-        public void SetCurrentView(InstalaltionView view)
+        public void SetCurrentView(InstallationView view)
         {
             var product = installer.GetApplicationName();
             var textdata = new[] {product};
             switch (view) {
                     
-                case InstalaltionView.AlreadyInstalled:
+                case InstallationView.AlreadyInstalled:
                     DisplayTest1.Text = installer.GetApplicationName();
                     DisplayTest2.Text = installer.GetText("l_ApplicationIsInstalled",null);
                     ButtonCancel.Content = installer.GetText("ButtonCancel", null);
@@ -224,21 +224,21 @@ namespace Installer
                     ButtonInstall.IsEnabled = false;
                         
                     break;
-                case InstalaltionView.Welcome:
+                case InstallationView.Welcome:
                     DisplayTest1.Text =installer.GetText("l_FirstMessageThree",textdata);
                     DisplayTest2.Text = installer.GetText("l_FirstMessageOne",textdata)+"\r\n"+ installer.GetText("l_FirstMessageTwo",null);
                     ButtonCancel.Content = installer.GetText("ButtonCancel",null);
                     ButtonInstall.Content = installer.GetText("l_install",null);
                        
                     break;
-                case InstalaltionView.Installation:
+                case InstallationView.Installation:
                     DisplayTest1.Text = installer.GetApplicationName();
                     DisplayTest2.Text = installer.GetText("l_Installing",null);
                     // Cancel is disabled once installing starts so the window cannot be closed
                     // mid-install by that button.
                     ButtonCancel.IsEnabled = false;
                     break;
-                case InstalaltionView.InstallationDone:
+                case InstallationView.InstallationDone:
                
                     DisplayTest1.Text = installer.GetApplicationName();
                     DisplayTest2.Text = installer.GetText("l_ProgramInstalled",textdata);
@@ -278,7 +278,7 @@ namespace Installer
             // visible.
             InstallerProgress.Visibility = Visibility.Visible;
             InfoLabel.Visibility = Visibility.Visible;
-            installer.StartInstalltion();
+            installer.StartInstallation();
             ButtonInstall.IsEnabled = false;
         }
 
