@@ -599,14 +599,13 @@ namespace Installer
 
         private void DownloadFile(string url, string localfile)
         {
-            string remoteUri = url;
             WriteTolog("Starting download to " + localfile);
             try
             {
                 var myWebProxy = WebRequest.DefaultWebProxy;
                 myWebProxy.Credentials = CredentialCache.DefaultCredentials;
                 WebClient webClient = new WebClient { Proxy = myWebProxy };
-                webClient.DownloadFile(new Uri(remoteUri), localfile);
+                webClient.DownloadFile(new Uri(url), localfile);
             }
             catch (Exception exception)
             {
@@ -655,8 +654,7 @@ namespace Installer
             using (Stream stream = assembly.GetManifestResourceStream(resourceName))
             {
                 var deserializer = new DataContractJsonSerializer(typeof(InstallerInfo));
-                InstallerInfo info = (InstallerInfo)deserializer.ReadObject(stream);
-                return info;
+                return (InstallerInfo)deserializer.ReadObject(stream);
             }
         }
 
@@ -1090,7 +1088,7 @@ namespace Installer
                 Enablevdi = options.Enablevdi;
                 arguments.Add("userallowedtosetcachedelay", options.Userallowedtosetcachedelay.ToString());
                 arguments.Add("enablevdi", options.Enablevdi.ToString());
-                arguments.Add("cachedelay", (string)("" + options.Cachedelay));
+                arguments.Add("cachedelay", "" + options.Cachedelay);
                 arguments.Add("cachefilelocation", options.Cachefilelocation);
                 arguments.Add("metadatalocaion", options.Metadatalocation);
                 arguments.Add("userallowedtosetdriveletter", options.UserallowedtosetdriveLetter.ToString());

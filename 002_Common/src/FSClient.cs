@@ -44,7 +44,7 @@ namespace Common
       bool retVal = false;
       if (mIndex < mFileList.Count)
       {
-        vfile = (VirtualFile)mFileList[mIndex];
+        vfile = mFileList[mIndex];
         mIndex++;
         retVal = true;
       }
@@ -69,7 +69,7 @@ namespace Common
           {
             if (file.PublicName?.ToLower().Equals(FileName.ToLower()) == true)
             {
-              vfile = (VirtualFile)file;
+              vfile = file;
               return true;
             }
           }
@@ -92,7 +92,7 @@ namespace Common
       bool retVal = false;
       if (Index < mFileList.Count)
       {
-        vfile = (VirtualFile)mFileList[Index];
+        vfile = mFileList[Index];
         retVal = true;
       }
       return retVal;

@@ -45,9 +45,7 @@ namespace Common
       if (!File.Exists(skinningPath))
         return GetDefaultSkinningLabels();
 
-      SkinningLabels labels = GetSkinningLabels(skinningPath);
-
-      return labels;
+      return GetSkinningLabels(skinningPath);
     }
 
     /// <summary>
