@@ -8,12 +8,12 @@ namespace Common
     public static class RfCrypto
     {
         private static readonly string SaltKey = "SALT_PLACEHOLDER";
-        private static readonly string VIKey = "VI_PLACEHOLDER16";
+        private static readonly string IVKey = "VI_PLACEHOLDER16";
 
-        public static string Encrypt(string plainText, string HashKey, string salt, string VI)
+        public static string Encrypt(string plainText, string HashKey, string salt, string iv)
         {
             plainText = "IxreVex" + plainText;
-            if (VI == null) VI = VIKey;
+            if (iv == null) iv = IVKey;
             var plainBytes = Encoding.UTF8.GetBytes(plainText);
 
             // To perform the encryption, we must first set the password bytes
@@ -22,7 +22,7 @@ namespace Common
             var keyCrypto = new RijndaelManaged();
             keyCrypto.Mode = CipherMode.CBC;
             keyCrypto.Padding = PaddingMode.Zeros;
-            var encryptor = keyCrypto.CreateEncryptor(key, Encoding.ASCII.GetBytes(VI));
+            var encryptor = keyCrypto.CreateEncryptor(key, Encoding.ASCII.GetBytes(iv));
             using (var ms = new MemoryStream())
             {
                 using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
@@ -47,7 +47,7 @@ namespace Common
             var keyCrypto = new RijndaelManaged();
             keyCrypto.Mode = CipherMode.CBC;
             keyCrypto.Padding = PaddingMode.Zeros;
-            var encryptor = keyCrypto.CreateEncryptor(key, Encoding.ASCII.GetBytes(VIKey));
+            var encryptor = keyCrypto.CreateEncryptor(key, Encoding.ASCII.GetBytes(IVKey));
             using (var ms = new MemoryStream())
             {
                 using (var cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write))
@@ -64,7 +64,7 @@ namespace Common
 
         public static string Decrypt(string encryptedText, string hashKey, string salt, string iv)
         {
-            if (iv == null) iv = VIKey;
+            if (iv == null) iv = IVKey;
 
             // We'll generate the key from our hashKey
             var encryptedBytes = Convert.FromBase64String(encryptedText);
@@ -101,7 +101,7 @@ namespace Common
             var keyCrypto = new RijndaelManaged();
             keyCrypto.Mode = CipherMode.CBC;
             keyCrypto.Padding = PaddingMode.None;
-            var decryptor = keyCrypto.CreateDecryptor(key, Encoding.ASCII.GetBytes(VIKey));
+            var decryptor = keyCrypto.CreateDecryptor(key, Encoding.ASCII.GetBytes(IVKey));
 
             var decryptMemStream = new MemoryStream(encryptedBytes);
             var decryptCryptStream = new CryptoStream(decryptMemStream, decryptor, CryptoStreamMode.Read);

@@ -75,7 +75,7 @@ namespace Common
             ClientVdiUserId vdiUserId = null;
             try
             {
-                string environmentPath = GetVdiEnvironmenPath();
+                string environmentPath = GetVdiEnvironmentPath();
 
                 if (!string.IsNullOrEmpty(environmentPath))
                 {
@@ -102,7 +102,7 @@ namespace Common
 
         private void SaveVdiGuid(ClientVdiUserId clientVdiUserId)
         {
-            string environmentPath = GetVdiEnvironmenPath();
+            string environmentPath = GetVdiEnvironmentPath();
             if (!string.IsNullOrEmpty(environmentPath))
             {
                 string userDataPath = Path.Combine(environmentPath, "RfUserData");
@@ -131,7 +131,7 @@ namespace Common
         /// Returns "" when the configuration access throws InvalidOperationException; both callers
         /// then skip the file entirely.
         /// </summary>
-        private string GetVdiEnvironmenPath()
+        private string GetVdiEnvironmentPath()
         {
             string environmentPath = "";
             try
